@@ -12,17 +12,17 @@ namespace Zalvotia.Ics.AccessControl.LocalEventHandlers
     /// <summary>
     /// 报警设置发生更改时
     /// </summary>
-    public class AlarmSettingLocalEventHandler : ILocalEventHandler<EntityChangedEventData<AlarmSetting>>, ITransientDependency
+    public class AlarmSettingLocalEventHandler : ILocalEventHandler<EntityChangedEventData<RollerAlarmSetting>>, ITransientDependency
     {
-        private readonly IDistributedCache<AlarmSetting> _cache;
+        private readonly IDistributedCache<RollerAlarmSetting> _cache;
         private readonly ICurrentTenant _currentTenant;
-        public AlarmSettingLocalEventHandler(IDistributedCache<AlarmSetting> cache, ICurrentTenant currentTenant)
+        public AlarmSettingLocalEventHandler(IDistributedCache<RollerAlarmSetting> cache, ICurrentTenant currentTenant)
         {
             _cache = cache;
             _currentTenant = currentTenant;
         }
 
-        public async Task HandleEventAsync(EntityChangedEventData<AlarmSetting> eventData)
+        public async Task HandleEventAsync(EntityChangedEventData<RollerAlarmSetting> eventData)
         {
             var entity = eventData.Entity;
 

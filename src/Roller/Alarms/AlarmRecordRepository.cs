@@ -9,18 +9,18 @@ using Volo.Abp.EntityFrameworkCore;
 
 namespace Zalvotia.Ics.Roller.Alarms
 {
-    public class AlarmRecordRepository :EfCoreRepository<IRollerDbContext, AlarmRecord, Guid>,
+    public class AlarmRecordRepository :EfCoreRepository<IRollerDbContext, RollerAlarmRecord, Guid>,
         IAlarmRecordRepository
     {
-        private readonly IDistributedCache<AlarmRecord> _cache;
-        public AlarmRecordRepository(IDbContextProvider<IRollerDbContext> dbContextProvider, IDistributedCache<AlarmRecord> cache)
+        private readonly IDistributedCache<RollerAlarmRecord> _cache;
+        public AlarmRecordRepository(IDbContextProvider<IRollerDbContext> dbContextProvider, IDistributedCache<RollerAlarmRecord> cache)
             : base(dbContextProvider)
         {
             _cache = cache;
         }
 
 
-        public async Task<AlarmRecord> GetCacheAsync(string deviceNo, RollerWorkOrderAlarmType alarmType)
+        public async Task<RollerAlarmRecord> GetCacheAsync(string deviceNo, RollerWorkOrderAlarmType alarmType)
         {
           // Null tenant keeps the key shared across tenants and matching SetCacheAsync.
           using (CurrentTenant.Change(null))
@@ -35,7 +35,7 @@ namespace Zalvotia.Ics.Roller.Alarms
         /// Key is "{DeviceNo}_{AlarmType}", so a later record for the same device and type replaces
         /// the earlier one.
         /// </summary>
-        public async Task SetCacheAsync(AlarmRecord entity)
+        public async Task SetCacheAsync(RollerAlarmRecord entity)
         {
             using (CurrentTenant.Change(null))
             {

@@ -9,11 +9,11 @@ using Volo.Abp.EntityFrameworkCore;
 
 namespace Zalvotia.Ics.Roller.Alarms
 {
-    public class AlarmSettingRepository :EfCoreRepository<IRollerDbContext, AlarmSetting, Guid>,
+    public class AlarmSettingRepository :EfCoreRepository<IRollerDbContext, RollerAlarmSetting, Guid>,
         IAlarmSettingRepository
     {
-        private readonly IDistributedCache<AlarmSetting> _cache;
-        public AlarmSettingRepository(IDbContextProvider<IRollerDbContext> dbContextProvider, IDistributedCache<AlarmSetting> cache)
+        private readonly IDistributedCache<RollerAlarmSetting> _cache;
+        public AlarmSettingRepository(IDbContextProvider<IRollerDbContext> dbContextProvider, IDistributedCache<RollerAlarmSetting> cache)
             : base(dbContextProvider)
         {
             _cache = cache;
@@ -23,7 +23,7 @@ namespace Zalvotia.Ics.Roller.Alarms
         /// <summary>
         /// Reads only from the cache; returns null if no setting change has populated the key.
         /// </summary>
-        public async Task<AlarmSetting> GetCacheAsync(Guid workOrderId, RollerWorkOrderRecordType recordType)
+        public async Task<RollerAlarmSetting> GetCacheAsync(Guid workOrderId, RollerWorkOrderRecordType recordType)
         {
             // Must run as the null tenant, like the event handler, or the tenant-scoped key would
             // never match.

@@ -1,4 +1,3 @@
-using Zalvotia.Ics.Roller.Utils;
 using Microsoft.EntityFrameworkCore;
 using System.Linq;
 

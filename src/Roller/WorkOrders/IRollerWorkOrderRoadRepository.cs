@@ -1,0 +1,9 @@
+using System;
+using Volo.Abp.Domain.Repositories;
+
+namespace Zalvotia.Ics.Roller.WorkOrders
+{
+    public interface IRollerWorkOrderRoadRepository : IRepository<RollerWorkOrderRoad, Guid>
+    {
+    }
+}
