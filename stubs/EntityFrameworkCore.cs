@@ -123,20 +123,12 @@ namespace Volo.Abp.EntityFrameworkCore
     }
 
     /// <summary>
-    /// Also stands in for the caching and local event bus modules: registers the typed distributed
-    /// cache on MemoryDistributedCache and exposes every local event handler under its handler
-    /// interfaces, so that repositories can publish entity changes to them.
+    /// Also stands in for the caching module: registers the typed distributed cache on
+    /// MemoryDistributedCache. Local event handlers need nothing here: the conventional
+    /// registration exposes a class named ...LocalEventHandler under ILocalEventHandler&lt;T&gt;.
     /// </summary>
     public class AbpEntityFrameworkCoreModule : AbpModule
     {
-        public override void PreConfigureServices(ServiceConfigurationContext context)
-        {
-            context.Services.OnExposing(exposing => exposing.ExposedTypes.AddRange(
-                exposing.ImplementationType.GetInterfaces()
-                    .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(ILocalEventHandler<>))
-                    .Select(i => new ServiceIdentifier(i))));
-        }
-
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
             context.Services.AddDistributedMemoryCache();
