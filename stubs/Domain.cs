@@ -51,6 +51,16 @@ namespace Volo.Abp.Domain.Entities.Events
             Entity = entity;
         }
     }
+
+    /// <summary>
+    /// Published after a save for each entity that was deleted.
+    /// </summary>
+    public class EntityDeletedEventData<TEntity> : EntityChangedEventData<TEntity>
+    {
+        public EntityDeletedEventData(TEntity entity) : base(entity)
+        {
+        }
+    }
 }
 
 namespace Volo.Abp.EventBus

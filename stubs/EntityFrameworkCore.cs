@@ -244,10 +244,11 @@ namespace Volo.Abp.Domain.Repositories.EntityFrameworkCore
 
         public virtual Task DeleteAsync(TEntity entity, bool autoSave = false, CancellationToken cancellationToken = default)
         {
-            return SaveAsync(set => set.Remove(entity), cancellationToken);
+            return SaveAsync(set => set.Remove(entity), cancellationToken, typeof(EntityDeletedEventData<>));
         }
 
-        private async Task<TEntity> SaveAsync(Func<DbSet<TEntity>, EntityEntry<TEntity>> change, CancellationToken cancellationToken)
+        private async Task<TEntity> SaveAsync(Func<DbSet<TEntity>, EntityEntry<TEntity>> change, CancellationToken cancellationToken,
+            Type eventType = null)
         {
             var dbContext = await _dbContextProvider.GetDbContextAsync().ConfigureAwait(false);
             // Forget what earlier calls loaded, so that a copy read back from a cache can be attached.
@@ -255,8 +256,9 @@ namespace Volo.Abp.Domain.Repositories.EntityFrameworkCore
             var entity = change(dbContext.Set<TEntity>()).Entity;
             await dbContext.SaveChangesAsync(cancellationToken).ConfigureAwait(false);
 
-            var eventData = Activator.CreateInstance(typeof(EntityChangedEventData<>).MakeGenericType(entity.GetType()), entity);
-            var handlerType = typeof(ILocalEventHandler<>).MakeGenericType(eventData!.GetType());
+            // A delete hands its handlers the derived EntityDeletedEventData.
+            var eventData = Activator.CreateInstance((eventType ?? typeof(EntityChangedEventData<>)).MakeGenericType(entity.GetType()), entity);
+            var handlerType = typeof(ILocalEventHandler<>).MakeGenericType(typeof(EntityChangedEventData<>).MakeGenericType(entity.GetType()));
             foreach (var handler in LazyServiceProvider.LazyGetRequiredService<IServiceProvider>().GetServices(handlerType))
             {
                 await ((Task)handlerType.GetMethod(nameof(ILocalEventHandler<object>.HandleEventAsync))!

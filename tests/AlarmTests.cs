@@ -40,6 +40,9 @@ public class AlarmTests
         });
 
         Assert.Equal(changed.Id, (await settings.GetCacheAsync(workOrderId, RollerLayerIndex.Layer1, RollerWorkOrderRecordType.Compress)).Id);
+
+        await settings.DeleteAsync(changed);
+        Assert.Null(await settings.GetCacheAsync(workOrderId, RollerLayerIndex.Layer1, RollerWorkOrderRecordType.Compress));
     }
 
     [Fact]
@@ -58,6 +61,9 @@ public class AlarmTests
 
         Assert.Equal(changed.Id, (await settings.GetCacheAsync(workOrderId, RollerWorkOrderRecordType.Pave)).Id);
         Assert.Null(await settings.GetCacheAsync(workOrderId, RollerWorkOrderRecordType.Compress));
+
+        await settings.DeleteAsync(changed);
+        Assert.Null(await settings.GetCacheAsync(workOrderId, RollerWorkOrderRecordType.Pave));
     }
 
     [Fact]

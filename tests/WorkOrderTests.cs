@@ -72,6 +72,10 @@ public class WorkOrderTests
 
         Assert.Equal(listed.WorkOrderId, await devices.GetWorkOrderIdAsync("P1"));
         Assert.Empty(await devices.GetListAsync(workOrderId));
+
+        // Once the cache entry has expired, the database answers.
+        app.UtcNow += TimeSpan.FromDays(366);
+        Assert.Equal(listed.WorkOrderId, await devices.GetWorkOrderIdAsync("P1"));
     }
 
     [Fact]

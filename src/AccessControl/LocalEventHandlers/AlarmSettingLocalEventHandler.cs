@@ -34,8 +34,13 @@ namespace Zalvotia.Ics.AccessControl.LocalEventHandlers
                 // Key format must stay identical to AlarmSettingRepository.GetCacheAsync, e.g.
                 // "{workOrderId}_{recordType}".
                 string key = $"{entity.WorkOrderId}_{entity.RecordType}";
-                // Overwrites the cached setting on every change; the long expiry keeps it
-                // effectively permanent.
+                // Drops a deleted setting and overwrites the cached setting on every other change;
+                // the long expiry keeps it effectively permanent.
+                if (eventData is EntityDeletedEventData<RollerAlarmSetting>)
+                {
+                    await _cache.RemoveAsync(key);
+                    return;
+                }
                 await _cache.SetAsync(key, entity, new()
                 {
                     AbsoluteExpirationRelativeToNow = TimeSpan.FromDays(1000)

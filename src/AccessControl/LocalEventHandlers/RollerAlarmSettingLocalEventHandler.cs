@@ -29,6 +29,11 @@ namespace Zalvotia.Ics.AccessControl.LocalEventHandlers
             using (_currentTenant.Change(null))
             {
                 string key = $"{entity.WorkOrderId}_{entity.LayerIndex}_{entity.RecordType}";
+                if (eventData is EntityDeletedEventData<RollerAlarmSetting>)
+                {
+                    await _cache.RemoveAsync(key).ConfigureAwait(false);
+                    return;
+                }
                 await _cache.SetAsync(key, entity,new DistributedCacheEntryOptions { AbsoluteExpirationRelativeToNow=TimeSpan.FromDays(1000) })
                  .ConfigureAwait(false);
 

@@ -37,12 +37,12 @@ namespace Zalvotia.Ics.Roller.Alarms
                 // name}", so renaming an enum member orphans existing entries.
                 var cacheKey = $"{workOrderId}_{layerIndex}_{recordType}"; 
                 return await _cache.GetOrAddAsync(cacheKey,
-                    () =>
+                    async () =>
                     {
                         // The tenant filter is off so the lookup finds the setting whatever tenant
                         // owns it, matching the tenant-free cache key.
                         using (DataFilter.Disable<IMultiTenant>())
-                            return FindAsync(x => x.WorkOrderId == workOrderId && x.LayerIndex == layerIndex && x.RecordType == recordType);
+                            return await FindAsync(x => x.WorkOrderId == workOrderId && x.LayerIndex == layerIndex && x.RecordType == recordType).ConfigureAwait(false);
                     }).ConfigureAwait(false);
             } 
         }

@@ -25,7 +25,7 @@ namespace Zalvotia.Ics.Roller.WorkOrders
         {
             using (CurrentTenant.Change(null))
             {
-                 return await _cache.GetAsync("V"+deviceNo).ConfigureAwait(false);
+                 return await _cache.GetOrAddAsync("V"+deviceNo, () => FindAsync(x => x.DeviceNo == deviceNo)).ConfigureAwait(false);
             }
         }
 
