@@ -52,21 +52,21 @@ public class RollerWorkOrderRecordAnalysisRepository : EfCoreRepository<IRollerD
             return null;
         }
 
-        bool isAs = false;
+        bool isValid = false;
 
         // A reading counts only inside the pass window. Compress needs a speed strictly between
         // 0.1 and 1 and a temperature above 80. Every other type needs a speed strictly between 1
         // and 5 and a temperature above 70.
         if (recordType==RollerWorkOrderRecordType.Compress && speed > 0.1 && speed <1 && temperature > 80)
         {
-            isAs = true;
+            isValid = true;
         }
         else if (recordType!=RollerWorkOrderRecordType.Compress &&speed > 1 && speed < 5 && temperature > 70)
         {
-            isAs = true;
+            isValid = true;
         }
 
-        if (!isAs)
+        if (!isValid)
         {
             return null;
         }
@@ -123,18 +123,18 @@ public class RollerWorkOrderRecordAnalysisRepository : EfCoreRepository<IRollerD
             return null;
         }
 
-        bool isAs = false;
+        bool isValid = false;
 
         if (recordType==RollerWorkOrderRecordType.Compress && speed > 0.1 && speed <1 && temperature > 80)
         {
-            isAs = true;
+            isValid = true;
         }
         else if (recordType!=RollerWorkOrderRecordType.Compress &&speed > 1 && speed < 5 && temperature > 70)
         {
-            isAs = true;
+            isValid = true;
         }
 
-        if (!isAs)
+        if (!isValid)
         {
             return null;
         }

@@ -22,14 +22,14 @@ namespace Zalvotia.Ics.Roller.WorkOrders
 
         public async Task<Guid?> GetWorkOrderIdAsync(string deviceNo)
         {
-            var vehicle = await _cache.GetOrAddAsync(deviceNo, async () =>
+            var workOrderVehicle = await _cache.GetOrAddAsync(deviceNo, async () =>
             {
                 var vehicle = await _vehicleRepository.GetAsync(deviceNo).ConfigureAwait(false);
                 return await FindAsync(x => x.VehicleId == vehicle.Id).ConfigureAwait(false);
             }).ConfigureAwait(false);
-            if (vehicle != null)
+            if (workOrderVehicle != null)
             {
-                return vehicle.WorkOrderId;
+                return workOrderVehicle.WorkOrderId;
             }
             return null;
         }
