@@ -26,8 +26,7 @@ namespace Zalvotia.Ics.Roller.Alarms
           using (CurrentTenant.Change(null))
           {
             // Returns null when the entry is absent or has expired after one minute.
-            var result = await _cache.GetAsync($"{deviceNo}_{alarmType}");
-            return result;
+            return await _cache.GetAsync($"{deviceNo}_{alarmType}");
           }
         }
 

@@ -28,22 +28,18 @@ namespace Zalvotia.Ics.Roller.Bases
 
         public async Task<EngineeringVehicle> GetCacheAsync(Guid id)
         {
-            var entity = await Cache.GetOrAddAsync(
+            return await Cache.GetOrAddAsync(
                 id.ToString()
                 , async () => await GetAsync(id)
             );
-
-            return entity;
         }
 
         public async Task<EngineeringVehicle> GetCacheAsync(string deviceNo)
         {
-            var entity = await Cache.GetOrAddAsync(
+            return await Cache.GetOrAddAsync(
                 deviceNo
                 , async () => await GetAsync(deviceNo)
             );
-
-            return entity;
         }
     }
 }

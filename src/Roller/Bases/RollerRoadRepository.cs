@@ -23,9 +23,7 @@ namespace Zalvotia.Ics.Roller.Bases
         
         public async Task<RollerRoad> GetCacheAsync(string deviceNo)
         {
-            var entity = await _cache.GetAsync(deviceNo);
-
-            return entity;
+            return await _cache.GetAsync(deviceNo);
         }
         
         public async Task SetCacheAsync(string deviceNo,RollerRoad entity)
@@ -35,12 +33,10 @@ namespace Zalvotia.Ics.Roller.Bases
         
         public async Task<RollerRoad> GetCacheAsync(Guid id)
         {
-            var entity = await _cache.GetOrAddAsync(
+            return await _cache.GetOrAddAsync(
                 id.ToString()
                 , async () => await GetAsync(id)
             );
-
-            return entity;
         }
     }
 }

@@ -61,7 +61,7 @@ public static class RollerDbContextModelCreatingExtensions
         {
             b.ToTable(options.TablePrefix + "RollerWorkOrderVehicles", options.Schema);
             b.ConfigureByConvention();
-            b.HasKey(e => new { WorkOrderId = e.WorkOrderId, VehicleId = e.VehicleId });
+            b.HasKey(e => new { e.WorkOrderId, e.VehicleId });
         });
         
         builder.Entity<RollerWorkOrderDevice>(b =>

@@ -105,7 +105,7 @@ public class RollerWorkOrderRecordAnalysisRepository : EfCoreRepository<IRollerD
         // starts a new row.
         await _cache.SetAsync(key, entity, new DistributedCacheEntryOptions()
         {
-            AbsoluteExpirationRelativeToNow = TimeSpan.FromDays((100))
+            AbsoluteExpirationRelativeToNow = TimeSpan.FromDays(100)
         }).ConfigureAwait(false);
         
         return entity;
@@ -175,7 +175,7 @@ public class RollerWorkOrderRecordAnalysisRepository : EfCoreRepository<IRollerD
 
         await _cache.SetAsync(key, entity, new DistributedCacheEntryOptions()
         {
-            AbsoluteExpirationRelativeToNow = TimeSpan.FromDays((100))
+            AbsoluteExpirationRelativeToNow = TimeSpan.FromDays(100)
         }).ConfigureAwait(false);
         return entity;
     }
